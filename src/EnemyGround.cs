@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.AI;
 
 /// <summary>
 /// Shared state machine for ground golems; subclasses set hashAttackAnimState and call InitGolem
