@@ -41,7 +41,9 @@ public static class Program
             Input.Hold(name);
         }
         Engine.Run(seconds);
+        // One frame with nothing held, so that the game sees the release.
         Input.Release();
+        Engine.Frame();
     }
 
     /// <summary>

@@ -33,6 +33,8 @@ public class Pause : MonoBehaviour
         //Reverse the effect of pressing pause
         pause.gameObject.SetActive(false);
         Cursor.visible = false;
+        resumeButton = resume.GetComponent<ResumeButton>();
+        menuButton = menu.GetComponent<MenuButton>();
     }
 
     // Update is called once per frame
@@ -74,8 +76,6 @@ public class Pause : MonoBehaviour
                     menu.Select();
                     if (optionSelected == true)
                     {
-                        // resumeButton and menuButton are never assigned in the code shown, so
-                        // these calls need them set elsewhere.
                         resumeButton.Resume();
                     }
                 }
