@@ -84,6 +84,8 @@ public class FloorTests
     {
         Game.Start("Level1");
         SquaresManager squares = Game.Find<SquaresManager>();
+        // No black, which would end the level on the player's tile.
+        squares.randBlack = -1;
         Game.Play("wait 4.9");
         Assert.Contains("Tiles WWWWWWW", Program.Show());
         Assert.Equal(SquareBehaviour.StateSquare.IdleWithColor, squares.ArraySquare[0].CurrentState);

@@ -48,20 +48,21 @@ static class Game
     }
 
     /// <summary>
-    /// Level1 with its tiles held white, unless a test sets a colour.
+    /// Level1 with its tiles held white, unless a test sets a colour, and with no waves unless asked.
     /// </summary>
-    public static SquaresManager Level()
+    public static SquaresManager Level(bool waves = false)
     {
         Start("Level1");
+        Find<EnemyManager>().timeToStart = waves ? 10 : 1000;
         SquaresManager squares = Find<SquaresManager>();
         squares.timeIdleDefaultColor = 1000;
         return squares;
     }
 
     /// <summary>
-    /// Makes the next colour change give every tile one colour (W K B G R Y), after a frame.
+    /// Makes the tiles change now, every one to a colour (W K B G R Y) but the one kept white.
     /// </summary>
-    public static void Colour(SquaresManager squares, char letter)
+    public static void Colour(SquaresManager squares, char letter, SquareBehaviour white = null)
     {
         int k = "KBGRWY".IndexOf(letter);
         squares.randBlack = k <= 0 ? 100 : -1;
@@ -70,7 +71,12 @@ static class Game
         squares.randRed = k <= 3 ? 100 : -1;
         squares.randWhite = k <= 4 ? 100 : -1;
         squares.timeIdleDefaultColor = 0;
-        Play("wait 2.05");
+        Play("wait 0.05");
+        if (white != null)
+        {
+            white.NextColor = Color.white;
+        }
+        Play("wait 2");
         squares.timeIdleDefaultColor = 1000;
     }
 

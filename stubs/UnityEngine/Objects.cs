@@ -66,8 +66,7 @@ namespace UnityEngine
         public string name;
         public string tag = "Untagged";
         public int layer;
-        [NonSerialized]
-        internal bool activeSelf = true;
+        public bool activeSelf { get; internal set; } = true;
         [NonSerialized]
         internal List<Component> components = new List<Component>();
 
