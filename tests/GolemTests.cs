@@ -66,6 +66,9 @@ public class GolemTests
         Assert.Equal("YOU WIN !", manager.lostManager.finishText.text);
         Assert.Equal(0, Time.timeScale);
         Assert.Null(Game.Find<Wave>());
+        Game.Play("click Restart");
+        Assert.Equal(1, Time.timeScale);
+        Assert.Null(Game.Named("LostPanel"));
     }
 
     [Fact]
