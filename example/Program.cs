@@ -72,6 +72,8 @@ public static class Program
                     break;
                 }
                 button.onClick.Invoke();
+                // The click's frame, then the first frame of a scene that it loads, as drawn.
+                Engine.Frame();
                 Engine.Frame();
                 break;
             case "touch":

@@ -19,7 +19,7 @@ public class MenuTests
     public void PlayShowsTheFirstWaveCountdownOnWhiteTiles()
     {
         Game.Start("Menu");
-        Game.Play("click Play", "wait 1");
+        Game.Play("click Play", "wait 0.5");
         string screen = Program.Show();
         Assert.Contains("Text: Wave 1\n", screen);
         Assert.Contains("Text: Next wave starts in 9\n", screen);
