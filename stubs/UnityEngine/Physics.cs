@@ -69,7 +69,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
         public float distance;
     }
 
@@ -126,7 +125,7 @@ namespace UnityEngine
                 }
                 if (near <= far && near < hitInfo.distance)
                 {
-                    hitInfo = new RaycastHit { collider = c, distance = near, point = origin + dir * near };
+                    hitInfo = new RaycastHit { collider = c, distance = near };
                 }
             }
             return hitInfo.collider != null;
