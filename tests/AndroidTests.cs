@@ -5,9 +5,9 @@ public class AndroidTests
 {
     static Vector3 Step(string touch)
     {
-        Vector3 before = Object.FindObjectOfType<Player>().transform.position;
+        Vector3 before = Game.Find<Player>().transform.position;
         Game.Play(touch);
-        return Object.FindObjectOfType<Player>().transform.position - before;
+        return Game.Find<Player>().transform.position - before;
     }
 
     [Fact]
@@ -27,7 +27,7 @@ public class AndroidTests
         Assert.InRange(Step("touch 600 150 0.5").z, -3.7f, -3.3f);
         Assert.Equal(Vector3.zero, Step("touch 100 300 0.5"));
         Game.Play("click Q");
-        Assert.Equal(Player.StatePlayer.Attack, Object.FindObjectOfType<Player>().CurrentState);
+        Assert.Equal(Player.StatePlayer.Attack, Game.Find<Player>().CurrentState);
     }
 
     [Fact]
@@ -37,6 +37,6 @@ public class AndroidTests
         Game.Play("wait 0.1", "click Q", "wait 0.1");
         Assert.NotNull(Game.Named("W"));
         Assert.NotNull(Game.Named("E"));
-        Assert.Equal(Player.StatePlayer.Idle, Object.FindObjectOfType<Player>().CurrentState);
+        Assert.Equal(Player.StatePlayer.Idle, Game.Find<Player>().CurrentState);
     }
 }

@@ -4,11 +4,6 @@ using Xunit;
 
 public class AttackTests
 {
-    static Player Player()
-    {
-        return Game.Find<Player>();
-    }
-
     static Vector3 At(float x, float z)
     {
         return new Vector3(x, 1.5f, z);
@@ -21,7 +16,7 @@ public class AttackTests
         EnemyGround ahead = Game.Golem('B', At(0, 2));
         EnemyGround aside = Game.Golem('G', At(2, 0));
         Game.Play("wait 0.1", "press Fire3");
-        Assert.Equal(global::Player.StatePlayer.Attack, Player().CurrentState);
+        Assert.Equal(Player.StatePlayer.Attack, Game.Find<Player>().CurrentState);
         Game.Play("wait 0.4");
         Assert.Equal(100, Game.Width(ahead));
         Game.Play("wait 0.1");
@@ -30,7 +25,7 @@ public class AttackTests
         SquareBehaviour tile = Game.Find<ExplosionSkill>().SquareExplosion;
         Assert.Equal(SquareBehaviour.StateSquarePlayer.attack, tile.CurrentStatePlayer);
         Game.Play("wait 0.5");
-        Assert.NotEqual(global::Player.StatePlayer.Attack, Player().CurrentState);
+        Assert.NotEqual(Player.StatePlayer.Attack, Game.Find<Player>().CurrentState);
         Game.Play("wait 0.6");
         Assert.Null(Game.Find<ExplosionSkill>());
         Assert.Equal(SquareBehaviour.StateSquarePlayer.idle, tile.CurrentStatePlayer);
@@ -65,16 +60,16 @@ public class AttackTests
         EnemyGround near = Game.Golem('B', At(0, 4));
         EnemyGround far = Game.Golem('R', At(0, 6));
         Game.Play("wait 0.1", "press Jump");
-        Assert.InRange(Player().panelButtonW.localScale.y, 0.99f, 1);
+        Assert.InRange(Game.Find<Player>().panelButtonW.localScale.y, 0.99f, 1);
         Game.Play("wait 1.5");
         Assert.Equal(33.3f, Game.Width(near), 1);
         Assert.Equal(33.3f, Game.Width(far), 1);
         Game.Play("press Jump", "wait 1.5");
         Assert.Equal(33.3f, Game.Width(near), 1);
         Assert.Null(Game.Find<SpearSkill>());
-        Assert.InRange(Player().panelButtonW.localScale.y, 0.6f, 0.7f);
+        Assert.InRange(Game.Find<Player>().panelButtonW.localScale.y, 0.6f, 0.7f);
         Game.Play("wait 7.1");
-        Assert.InRange(Player().panelButtonW.localScale.y, 0, 0.02f);
+        Assert.InRange(Game.Find<Player>().panelButtonW.localScale.y, 0, 0.02f);
         Game.Play("press Jump", "wait 1.5");
         Assert.Equal(0, Game.Width(near));
         Assert.Equal(0, Game.Width(far));
@@ -91,6 +86,6 @@ public class AttackTests
         Assert.Equal(100, Game.Width(missed));
         Assert.Equal(12, Object.FindObjectsOfType<ExplosionSkill>().Length);
         Game.Play("wait 9");
-        Assert.InRange(Player().panelButtonE.localScale.y, 0.45f, 0.55f);
+        Assert.InRange(Game.Find<Player>().panelButtonE.localScale.y, 0.45f, 0.55f);
     }
 }

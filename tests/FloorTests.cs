@@ -3,11 +3,6 @@ using Xunit;
 
 public class FloorTests
 {
-    static Player Player()
-    {
-        return Game.Find<Player>();
-    }
-
     /// <summary>
     /// Walks along +x without the example's release frame, so the walk's state can be read.
     /// </summary>
@@ -24,12 +19,12 @@ public class FloorTests
     {
         Game.Level();
         Game.Play("hold 1 Horizontal=1");
-        Vector3 first = Player().transform.position;
+        Vector3 first = Game.Find<Player>().transform.position;
         Assert.InRange(first.x, 3.3f, 3.6f);
         Assert.InRange(first.z, -3.6f, -3.3f);
-        Assert.InRange(Player().transform.forward.x, 0.7f, 0.72f);
+        Assert.InRange(Game.Find<Player>().transform.forward.x, 0.7f, 0.72f);
         Game.Play("hold 0.5 Horizontal=1 Vertical=1");
-        Vector3 second = Player().transform.position - first;
+        Vector3 second = Game.Find<Player>().transform.position - first;
         Assert.InRange(second.x, 3.3f, 3.7f);
         Assert.InRange(second.z, -0.01f, 0.01f);
     }
@@ -44,12 +39,12 @@ public class FloorTests
         Input.Release();
         Input.Hold("Horizontal=1");
         Engine.Run(3 * Engine.FrameTime);
-        Assert.InRange(Player().transform.forward.x, 0.99f, 1.01f);
+        Assert.InRange(Game.Find<Player>().transform.forward.x, 0.99f, 1.01f);
         Engine.Run(0.1f);
-        Assert.InRange(Player().transform.forward.x, 0.7f, 0.72f);
+        Assert.InRange(Game.Find<Player>().transform.forward.x, 0.7f, 0.72f);
         Input.Release();
         Game.Play("hold 0.3 Horizontal=-1 Vertical=-1", "wait 0.2");
-        Assert.InRange(Player().transform.forward.x, -1.01f, -0.99f);
+        Assert.InRange(Game.Find<Player>().transform.forward.x, -1.01f, -0.99f);
     }
 
     [Fact]
@@ -58,8 +53,8 @@ public class FloorTests
         SquaresManager squares = Game.Level();
         Game.Colour(squares, 'B');
         Walk(1);
-        Assert.InRange(Player().transform.position.x, 3.3f, 3.7f);
-        Assert.Equal(0.5f, Player().GetComponent<Animator>().speed);
+        Assert.InRange(Game.Find<Player>().transform.position.x, 3.3f, 3.7f);
+        Assert.Equal(0.5f, Game.Find<Player>().GetComponent<Animator>().speed);
     }
 
     [Fact]
@@ -68,14 +63,14 @@ public class FloorTests
         Game.Level();
         Transform cam = Game.Find<CameraDampening>().transform;
         Game.Play("hold 0.5 Horizontal=1 Vertical=1");
-        float gap = Player().transform.position.x - 10 - cam.position.x;
+        float gap = Game.Find<Player>().transform.position.x - 10 - cam.position.x;
         Assert.InRange(gap, 0.5f, 3.3f);
         Game.Play("wait 3");
         Assert.InRange(cam.position.x, -6.6f, -6.4f);
         Game.Play("hold 1 Horizontal=1 Vertical=1", "wait 0.5");
         float stopped = cam.position.x;
         Game.Play("wait 1");
-        Assert.True(Player().Falling);
+        Assert.True(Game.Find<Player>().Falling);
         Assert.Equal(stopped, cam.position.x);
     }
 
@@ -108,8 +103,8 @@ public class FloorTests
     {
         SquaresManager squares = Game.Level();
         Game.Colour(squares, 'K');
-        Assert.Equal(global::Player.StatePlayer.Death, Player().CurrentState);
-        Assert.Equal(0, Game.Width(Player().hpBarPlayer));
+        Assert.Equal(Player.StatePlayer.Death, Game.Find<Player>().CurrentState);
+        Assert.Equal(0, Game.Width(Game.Find<Player>().hpBarPlayer));
         Assert.NotNull(Game.Named("LostPanel"));
     }
 
@@ -120,10 +115,10 @@ public class FloorTests
         GameObject hit = Object.Instantiate(Game.Find<EnemyManager>().greenGolemPrefab.GetComponent<GreenGolem>().spintAttack);
         hit.GetComponent<SkillDmg>().Damage = 15;
         Game.Play("wait 0.1");
-        Assert.Equal(50, Game.Width(Player().hpBarPlayer));
+        Assert.Equal(50, Game.Width(Game.Find<Player>().hpBarPlayer));
         Game.Colour(squares, 'G');
         Game.Play("wait 0.5");
-        Assert.InRange(Game.Width(Player().hpBarPlayer), 99.9f, 100);
+        Assert.InRange(Game.Width(Game.Find<Player>().hpBarPlayer), 99.9f, 100);
     }
 
     [Fact]
@@ -132,11 +127,11 @@ public class FloorTests
         SquaresManager squares = Game.Level();
         Game.Colour(squares, 'Y');
         Game.Play("hold 1 Horizontal=1 Vertical=1");
-        Assert.InRange(Player().transform.position.x, 10f, 11f);
-        Player().transform.position = new Vector3(0, 1.5f, 0);
+        Assert.InRange(Game.Find<Player>().transform.position.x, 10f, 11f);
+        Game.Find<Player>().transform.position = new Vector3(0, 1.5f, 0);
         Game.Play("wait 5");
         Game.Play("hold 1 Horizontal=1 Vertical=1");
-        Assert.InRange(Player().transform.position.x, 6.8f, 7.3f);
+        Assert.InRange(Game.Find<Player>().transform.position.x, 6.8f, 7.3f);
     }
 
     [Fact]
@@ -147,8 +142,8 @@ public class FloorTests
         // The tile at x 6, three east of the player's.
         squares.ArraySquare[24 + 3].SetColor(Color.blue);
         Walk(1);
-        Assert.InRange(Player().transform.position.x, 5.8f, 6.3f);
-        Assert.Equal(0.5f, Player().GetComponent<Animator>().speed);
+        Assert.InRange(Game.Find<Player>().transform.position.x, 5.8f, 6.3f);
+        Assert.Equal(0.5f, Game.Find<Player>().GetComponent<Animator>().speed);
     }
 
     [Fact]
@@ -156,11 +151,11 @@ public class FloorTests
     {
         Game.Level();
         Game.Play("hold 2 Horizontal=1 Vertical=1");
-        Assert.True(Player().Falling);
-        Assert.NotEqual(global::Player.StatePlayer.Death, Player().CurrentState);
+        Assert.True(Game.Find<Player>().Falling);
+        Assert.NotEqual(Player.StatePlayer.Death, Game.Find<Player>().CurrentState);
         Game.Play("wait 3");
-        Assert.Equal(global::Player.StatePlayer.Death, Player().CurrentState);
-        Assert.Equal(0, Game.Width(Player().hpBarPlayer));
+        Assert.Equal(Player.StatePlayer.Death, Game.Find<Player>().CurrentState);
+        Assert.Equal(0, Game.Width(Game.Find<Player>().hpBarPlayer));
         Assert.NotNull(Game.Named("LostPanel"));
     }
 }

@@ -6,14 +6,9 @@ using Xunit;
 
 public class GolemTests
 {
-    static Player Player()
-    {
-        return Game.Find<Player>();
-    }
-
     static float PlayerBar()
     {
-        return Game.Width(Player().hpBarPlayer);
+        return Game.Width(Game.Find<Player>().hpBarPlayer);
     }
 
     static string Kinds()
@@ -120,7 +115,7 @@ public class GolemTests
         Game.Level();
         Game.Golem('R', new Vector3(0, 1.5f, 1.4f), 30);
         Game.Play("wait 1");
-        Assert.Equal(global::Player.StatePlayer.Death, Player().CurrentState);
+        Assert.Equal(Player.StatePlayer.Death, Game.Find<Player>().CurrentState);
         Assert.NotNull(Game.Named("LostPanel"));
         Assert.Equal(0, PlayerBar());
     }
@@ -163,7 +158,7 @@ public class GolemTests
         Assert.Equal(10, golem.Damage);
         Game.Play("wait 5.1");
         Assert.Equal(5, golem.Damage);
-        Game.Colour(squares, 'K', Player().CurrentSquare);
+        Game.Colour(squares, 'K', Game.Find<Player>().CurrentSquare);
         Assert.Equal(0, Game.Width(golem));
         Assert.Empty(Game.Find<EnemyManager>().Enemies);
     }
