@@ -200,8 +200,8 @@ public abstract class EnemyGround : MonoBehaviour
         {
             Vector3 bufferPosition = new Vector3(player.position.x, transform.position.y, player.position.z) - transform.position;
 
-            // Both angles are measured in the XZ plane with Atan2(z, x); near ±180 the difference
-            // can wrap and stay above the margin.
+            // Both angles are measured in the XZ plane with Atan2(z, x); their difference is taken
+            // across the ±180 wrap.
             float desiredAngle = Mathf.Atan2(bufferPosition.z, bufferPosition.x) * Mathf.Rad2Deg;
             float actualAngle = Mathf.Atan2(transform.forward.z, transform.forward.x) * Mathf.Rad2Deg;
 
@@ -209,7 +209,7 @@ public abstract class EnemyGround : MonoBehaviour
 
             // Attack begins once facing is within 5 degrees of the player.
             float marginError = 5f;
-            if (Mathf.Abs(desiredAngle - actualAngle) <= marginError)
+            if (Mathf.Abs(Mathf.DeltaAngle(actualAngle, desiredAngle)) <= marginError)
             {
                 currentState = StateGolem.Attacking;
                 navMeshAgent.enabled = false;
@@ -364,10 +364,9 @@ public abstract class EnemyGround : MonoBehaviour
     protected void healEnemy(float healing)
     {
         float dt = Time.deltaTime;
-        // Heal per frame is healing times dt, but the clamp caps it by healing itself, so a full
-        // gap adds up to healing each frame: at 60 fps with healing 10, 10 hp per frame.
-        float remainedToHeal = this.maxHp - (this.currentHp + healing * dt);
-        remainedToHeal = Mathf.Clamp(remainedToHeal, 0f, healing);
+        // Heals healing per second, capped so hp does not pass maxHp.
+        float remainedToHeal = this.maxHp - this.currentHp;
+        remainedToHeal = Mathf.Clamp(remainedToHeal, 0f, healing * dt);
         this.currentHp += remainedToHeal;
         hpBar.UpdateHpBar(maxHp, currentHp);
     }

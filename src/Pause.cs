@@ -59,34 +59,6 @@ public class Pause : MonoBehaviour
                 //Stops game (change timeRatio)
                 Time.timeScale = 0f;
                 Cursor.visible = true;
-
-                //Allow to press buttons in order to select the next scene
-                // Depend on times player presses the buttons can load level 1 or main menu
-                if (selectOption.x > 0)
-                {
-                    counter += 1;
-                }
-                else if (selectOption.x < 0)
-                {
-                    counter -= 1;
-                }
-
-                if (counter % 2 == 0)
-                {
-                    menu.Select();
-                    if (optionSelected == true)
-                    {
-                        resumeButton.Resume();
-                    }
-                }
-                else
-                {
-                    resume.Select();
-                    if (optionSelected == true)
-                    {
-                        menuButton.Menu();
-                    }
-                }
             }
             else
             {
@@ -99,6 +71,37 @@ public class Pause : MonoBehaviour
             }
             
         } 
+
+        //Allow to press buttons in order to select the next scene, on every frame the panel is open
+        if (pause.gameObject.activeInHierarchy)
+        {
+            // Depend on times player presses the buttons can load level 1 or main menu
+            if (selectOption.x > 0)
+            {
+                counter += 1;
+            }
+            else if (selectOption.x < 0)
+            {
+                counter -= 1;
+            }
+
+            if (counter % 2 == 0)
+            {
+                resume.Select();
+                if (optionSelected == true)
+                {
+                    resumeButton.Resume();
+                }
+            }
+            else
+            {
+                menu.Select();
+                if (optionSelected == true)
+                {
+                    menuButton.Menu();
+                }
+            }
+        }
     }
 
     // Get which buttons are pressed from editor

@@ -33,8 +33,8 @@ public class Player : MonoBehaviour
     private float currentHealth;
     private float damage;
     /// <summary>
-    /// The effect fires once normalizedTime reaches clip length divided by this value, so a 1 s
-    /// clip with multiplier 2 triggers at normalizedTime 0.5.
+    /// The effect fires once normalizedTime reaches 1 divided by this value, so multiplier 2
+    /// triggers at normalizedTime 0.5 whatever the clip's length.
     /// </summary>
     public float attackEffectTimeMultiplier = 2; // Efecto en el 50% de la animación, se puede cambiar por otro valor cambiando el multiplicador 
     #endregion
@@ -431,12 +431,12 @@ public class Player : MonoBehaviour
 
                     else if (coordenadasRelativas.x > Mathf.Epsilon)
                     {
-                        input = new Vector2(0, 1);
+                        input = new Vector2(1, 0);
                     }
 
                     else if (coordenadasRelativas.x < -Mathf.Epsilon)
                     {
-                        input = new Vector2(0, -1);
+                        input = new Vector2(-1, 0);
                     }
 
                     else
@@ -698,9 +698,9 @@ public class Player : MonoBehaviour
     void healPlayer(float healing)
     {
         float dt = Time.deltaTime; 
-        // Heals up to healing per frame, capped so health does not pass maxHealth.
-        float maxAuxHealing = maxHealth - (currentHealth + healing*dt);
-        maxAuxHealing = Mathf.Clamp(maxAuxHealing, 0, healing);
+        // Heals healing per second, capped so health does not pass maxHealth.
+        float maxAuxHealing = maxHealth - currentHealth;
+        maxAuxHealing = Mathf.Clamp(maxAuxHealing, 0, healing*dt);
         currentHealth += maxAuxHealing;
         hpBarPlayer.UpdateHpBar(maxHealth,currentHealth);
     }
@@ -737,7 +737,7 @@ public class Player : MonoBehaviour
         attackDone = false;
 
         // Para que trabaje el animator en estado Idle directamente sin esperar a que termine de ejecutarse el juego
-        if (rb.velocity.magnitude <= minSpeed && inputAttack)
+        if (rb.velocity.magnitude <= minSpeed || inputAttack)
         {
             animator.Play("Layer.Movement.Idle");
             currentState = StatePlayer.Idle;
@@ -927,7 +927,7 @@ public class Player : MonoBehaviour
 
         if (animator.GetCurrentAnimatorStateInfo(0).IsName("Layer.Attack"))
         {
-            if(animator.GetCurrentAnimatorStateInfo(0).length / attackEffectTimeMultiplier <= animator.GetCurrentAnimatorStateInfo(0).normalizedTime && !attackDone)
+            if(1 / attackEffectTimeMultiplier <= animator.GetCurrentAnimatorStateInfo(0).normalizedTime && !attackDone)
             {
                 AttackSquareAddEffect();
             }
@@ -940,7 +940,7 @@ public class Player : MonoBehaviour
 
         if (animator.GetCurrentAnimatorStateInfo(0).IsName("Layer.Spear"))
         {
-            if (animator.GetCurrentAnimatorStateInfo(0).length / attackEffectTimeMultiplier <= animator.GetCurrentAnimatorStateInfo(0).normalizedTime && !attackDone)
+            if (1 / attackEffectTimeMultiplier <= animator.GetCurrentAnimatorStateInfo(0).normalizedTime && !attackDone)
             {
                 SkillSpearSquareAddEffect();
             }
@@ -953,7 +953,7 @@ public class Player : MonoBehaviour
 
         if (animator.GetCurrentAnimatorStateInfo(0).IsName("Layer.AOE"))
         {
-            if (animator.GetCurrentAnimatorStateInfo(0).length / attackEffectTimeMultiplier <= animator.GetCurrentAnimatorStateInfo(0).normalizedTime && !attackDone)
+            if (1 / attackEffectTimeMultiplier <= animator.GetCurrentAnimatorStateInfo(0).normalizedTime && !attackDone)
             {
                 SkillAOESquareAddEffect();
             }

@@ -60,7 +60,7 @@ public class RedGolem : EnemyGround
         SmoothFaceToPlayer(dt * smoothFactorRotating);
 
         float marginError = 5f;
-        if (Mathf.Abs(desiredAngle - actualAngle) <= marginError)
+        if (Mathf.Abs(Mathf.DeltaAngle(actualAngle, desiredAngle)) <= marginError)
         {
             currentState = StateGolem.Attacking;
             navMeshAgent.enabled = false;

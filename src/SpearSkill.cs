@@ -70,12 +70,12 @@ public class SpearSkill : MonoBehaviour {
                     if (nextSquare != null)
                     {
                         nextSquare.CurrentStatePlayer = SquareBehaviour.StateSquarePlayer.attack;
-                    }
 
-                    // The square keeps this damage value as well as taking the direct hit below.
-                    nextSquare.DamageSkillPlayer = damage;
-                    currentSquare = nextSquare;
-                    currentSquare.applyDamageEnemy(damage);
+                        // The square keeps this damage value as well as taking the direct hit below.
+                        nextSquare.DamageSkillPlayer = damage;
+                        currentSquare = nextSquare;
+                        currentSquare.applyDamageEnemy(damage);
+                    }
                 }
             }
         }

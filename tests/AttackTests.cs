@@ -34,6 +34,22 @@ public class AttackTests
     }
 
     [Fact]
+    public void AttackOnAClipLongerThanTwoSecondsStillHitsAtItsHalf()
+    {
+        Game.Level();
+        EnemyGround ahead = Game.Golem('B', At(0, 2));
+        Game.Find<Player>().GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController()
+            .State("Layer.Movement.Idle", 1)
+            .State("Layer.Movement.Movement", 1)
+            .State("Layer.Attack", 3, (1f, "AttackEventEnd"))
+            .Transition("Layer.Movement.Idle", "Layer.Attack", "Attack");
+        Game.Play("wait 0.1", "press Fire3", "wait 1.4");
+        Assert.Equal(100, Game.Width(ahead));
+        Game.Play("wait 0.2");
+        Assert.Equal(66.7f, Game.Width(ahead), 1);
+    }
+
+    [Fact]
     public void AttackAtAnEmptyTileHarmsNothing()
     {
         Game.Level();
@@ -73,6 +89,19 @@ public class AttackTests
         Game.Play("press Jump", "wait 1.5");
         Assert.Equal(0, Game.Width(near));
         Assert.Equal(0, Game.Width(far));
+    }
+
+    [Fact]
+    public void SpearFliesOnOverAFloorColliderThatIsNoTile()
+    {
+        Game.Level();
+        EnemyGround far = Game.Golem('R', At(0, 6));
+        GameObject plank = new GameObject("Plank");
+        plank.transform.position = new Vector3(0, 0.75f, 4);
+        plank.AddComponent<BoxCollider>().size = new Vector3(2, 0.5f, 2);
+        plank.tag = "Floor";
+        Game.Play("wait 0.1", "press Jump", "wait 1.5");
+        Assert.Equal(33.3f, Game.Width(far), 1);
     }
 
     [Fact]

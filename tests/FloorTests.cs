@@ -117,8 +117,10 @@ public class FloorTests
         Game.Play("wait 0.1");
         Assert.Equal(50, Game.Width(Game.Find<Player>().hpBarPlayer));
         Game.Colour(squares, 'G');
-        Game.Play("wait 0.5");
-        Assert.InRange(Game.Width(Game.Find<Player>().hpBarPlayer), 99.9f, 100);
+        float healed = Game.Width(Game.Find<Player>().hpBarPlayer);
+        Game.Play("wait 1");
+        // The tile heals 1 hp a second, of the player's 30.
+        Assert.Equal(healed + 100f / 30, Game.Width(Game.Find<Player>().hpBarPlayer), 1);
     }
 
     [Fact]

@@ -144,8 +144,10 @@ public class GolemTests
         Game.Play("wait 0.1", "press Jump", "wait 1");
         Assert.Equal(33.3f, Game.Width(golem), 1);
         Game.Colour(squares, 'G');
+        float healed = Game.Width(golem);
         Game.Play("wait 0.5");
-        Assert.InRange(Game.Width(golem), 99.9f, 100);
+        // Half a second at the tile's 1 hp a second, of the golem's 30.
+        Assert.Equal(healed + 100f / 60, Game.Width(golem), 1);
         Game.Play("wait 4.6");
         Game.Colour(squares, 'B');
         Assert.Equal(1.75f, agent.speed);

@@ -30,11 +30,18 @@ public class PanelTests
     }
 
     [Fact]
-    public void PauseWithSubmitDoesNotThrow()
+    public void SubmitOnThePausePanelRunsTheButtonThatHorizontalSelects()
     {
         Game.Level();
         Game.Play("wait 0.1", "press Pause Submit");
         Assert.Equal(1, Time.timeScale);
+        Game.Play("press Pause", "press Horizontal=1");
+        Assert.Equal("Menu", EventSystem.current.currentSelectedGameObject.name);
+        Game.Play("press Horizontal=-1", "press Submit");
+        Assert.Null(Game.Named("PausePanel"));
+        Assert.Equal(1, Time.timeScale);
+        Game.Play("press Pause", "press Horizontal=1", "press Submit");
+        Assert.Equal("Menu", Engine.Scene);
     }
 
     [Fact]
