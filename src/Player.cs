@@ -873,15 +873,15 @@ public class Player : MonoBehaviour
         posCasillaInicial = posCasillaInicial + posCasilla2;
 
 
-        GameObject FX02 = Instantiate(projectileFX, posCasillaInicial, transform.rotation) as GameObject;
-        SpearSkill spearSkill = FX02.GetComponent<SpearSkill>();
+        GameObject projectile = Instantiate(projectileFX, posCasillaInicial, transform.rotation) as GameObject;
+        SpearSkill spearSkill = projectile.GetComponent<SpearSkill>();
         // The projectile moves at speedProjectile along the facing direction, spawned one tile
         // ahead and 1.5 units above the current tile.
         spearSkill.Speed = speedProjectile * dirAttack;
         spearSkill.damage = damage*damageSpearMultiplier;
         // Turned 180 degrees after spawning, so the effect model faces the opposite way to the
         // player.
-        FX02.transform.eulerAngles = FX02.transform.eulerAngles + new Vector3(0,180,0);
+        projectile.transform.eulerAngles = projectile.transform.eulerAngles + new Vector3(0,180,0);
         attackDone = true;
     }
     #endregion
