@@ -809,7 +809,7 @@ public class Player : MonoBehaviour
                 SquareBehaviour squareExplosion = hitInfo.collider.GetComponent<SquareBehaviour>();
 
                 // Crear sistema de particulas de fuego
-                GameObject particulasFuego=Instantiate(explosionFX, squareExplosion.transform.position+new Vector3(0f,1.5f,0f), transform.rotation) as GameObject;
+                GameObject particulasFuego=Instantiate(explosionFX, squareExplosion.transform.position+new Vector3(0f,1.5f,0f), transform.rotation);
                 ExplosionSkill explosionSkill = particulasFuego.GetComponent<ExplosionSkill>();
                 explosionSkill.SquareExplosion = squareExplosion;
 
@@ -873,7 +873,7 @@ public class Player : MonoBehaviour
         posCasillaInicial = posCasillaInicial + posCasilla2;
 
 
-        GameObject projectile = Instantiate(projectileFX, posCasillaInicial, transform.rotation) as GameObject;
+        GameObject projectile = Instantiate(projectileFX, posCasillaInicial, transform.rotation);
         SpearSkill spearSkill = projectile.GetComponent<SpearSkill>();
         // The projectile moves at speedProjectile along the facing direction, spawned one tile
         // ahead and 1.5 units above the current tile.
