@@ -686,11 +686,10 @@ public class Player : MonoBehaviour
     /// </summary>
     Vector3 CalculateSquarePosition()
     {
-        Vector3 posCasilla = new Vector3(square.transform.position.x, 0, square.transform.position.z);
         Vector3 calculo= transform.position - square.transform.position - squareDimension / 2;
         float x = calculo.x / squareDimension.x;
         float z = calculo.z / squareDimension.z;
-        posCasilla = new Vector3(Mathf.FloorToInt(x), 0, Mathf.FloorToInt(z));
+        Vector3 posCasilla = new Vector3(Mathf.FloorToInt(x), 0, Mathf.FloorToInt(z));
         return posCasilla;
     }
     #endregion
