@@ -48,8 +48,7 @@ public class PlayerButton : MonoBehaviour
     {
         if(Application.platform == RuntimePlatform.Android)
         {   
-            // Set on other platforms too? No: outside Android this never sets, and nothing here
-            // clears it.
+            // Only set on Android; Player clears it once it has read it.
             isCalled=true;
         }
     }
